@@ -4,7 +4,6 @@ using DRConstant;
 using System;
 using System.Collections.Generic;
 using GARVONO;
-using JALMEVIOProviders;
 
 /// <summary>
 /// マジックストーンボタン
@@ -92,11 +91,6 @@ public class DRBootPurchaseMagicStoneButton : MonoBehaviour
     /// </summary>
     private Vector3 BonusButtonPosition = new Vector3(206f, -13f, 0f);
     #endregion
-
-    /// <summary>
-    /// 決済コントローラー
-    /// </summary>
-    private PaymentController PaymentCtrl = null;
 
     /// <summary>
     /// 購入成功ポップアップ戻りダイアログメッセージ

@@ -3,7 +3,6 @@ using UnityEngine;
 using DRConstant;
 using DRData;
 using DRTemporaryGameData;
-using DRData.DRDataCutIn;
 
 /// <summary>
 /// Tutorial starter for the quest sortie screen.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using GARVONO;
 
 /// <summary>
 /// Login popup; the username field holds the mail address that is sent with the password.

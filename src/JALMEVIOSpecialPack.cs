@@ -12,6 +12,8 @@ public class JALMEVIOSpecialPack
 	public int background;
 	public int redirect;
 
+	public enum ERedirect { None = 0, Home, Present }
+
 	static public Dictionary<string,JALMEVIOSpecialPack> SpecialPackList = new Dictionary<string,JALMEVIOSpecialPack>();
 	/// <summary>
 	/// Clear replaces the list with a new one instead of emptying it, so references taken before

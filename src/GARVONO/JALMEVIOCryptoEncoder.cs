@@ -1,14 +1,11 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 using System.IO;
 using System.Text;
 using System.Security.Cryptography;
 using System.Linq;
 using System.Security;
-using SpicyPixel.Threading;
 using GARVONO;
-using GARVONO.Data.AppDriver;
 
 namespace GARVONO
 {

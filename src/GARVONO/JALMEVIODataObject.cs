@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Text;
 using GARVONO;
-using GARVONO.Data.AppDriver;
 
 namespace GARVONO
 {

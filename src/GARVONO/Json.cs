@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using System.Text.Json;
+
+namespace GARVONO
+{
+	/// <summary>
+	/// Reads JSON text: objects as Dictionary&lt;string, object&gt;, arrays as List&lt;object&gt;, numbers as
+	/// long or double; null for text that is not JSON.
+	/// </summary>
+	public static class Json
+	{
+		public static object Deserialize(string json)
+		{
+			if (json == null)
+			{
+				return null;
+			}
+			try
+			{
+				using (JsonDocument document = JsonDocument.Parse(json))
+				{
+					return ToObject(document.RootElement);
+				}
+			}
+			catch (JsonException)
+			{
+				return null;
+			}
+		}
+
+		private static object ToObject(JsonElement element)
+		{
+			switch (element.ValueKind)
+			{
+				case JsonValueKind.Object:
+					Dictionary<string, object> dict = new Dictionary<string, object>();
+					foreach (JsonProperty property in element.EnumerateObject()) dict[property.Name] = ToObject(property.Value);
+					return dict;
+				case JsonValueKind.Array:
+					List<object> list = new List<object>();
+					foreach (JsonElement item in element.EnumerateArray()) list.Add(ToObject(item));
+					return list;
+				case JsonValueKind.String:
+					return element.GetString();
+				case JsonValueKind.Number:
+					long l;
+					return element.TryGetInt64(out l) ? (object)l : element.GetDouble();
+				case JsonValueKind.True:
+					return true;
+				case JsonValueKind.False:
+					return false;
+				default:
+					return null;
+			}
+		}
+	}
+}
