@@ -50,6 +50,7 @@ namespace UnityEngine
 			Application.platform = RuntimePlatform.Android;
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Application.systemLanguage = SystemLanguage.English;
+			GoogleStore.Reset(); Orca.Reset(); Everyplay.Reset(); GARVONO.JALMEVIOAnalytic.Reset(); GARVONO.FacebookLogin.Reset();
 		}
 
 		/// <summary>Serves every WWW request whose URL starts with baseUrl: the function gets the rest of the
@@ -147,7 +148,8 @@ namespace UnityEngine
 			{
 				if (obj.destroyed) continue;
 				GameObject go = obj as GameObject;
-				List<Component> doomed = go != null
+				bool whole = !ReferenceEquals(go, null);
+				List<Component> doomed = whole
 					? go.transform.SelfAndDescendants().SelectMany(t => t.gameObject.components).ToList()
 					: new List<Component> { (Component)obj };
 				foreach (Behaviour b in doomed.OfType<Behaviour>())
@@ -156,13 +158,12 @@ namespace UnityEngine
 					if (b.awoken) Send(b, "OnDestroy");
 				}
 				foreach (Component c in doomed) c.destroyed = true;
-				if (go != null)
+				if (whole)
 				{
 					foreach (Transform t in go.transform.SelfAndDescendants()) t.gameObject.destroyed = true;
-					if (go.transform.parentTransform != null) go.transform.parentTransform.children.Remove(go.transform); else roots.Remove(go.transform);
+					if (!ReferenceEquals(go.transform.parentTransform, null)) go.transform.parentTransform.children.Remove(go.transform); else roots.Remove(go.transform);
 				}
-				else obj.destroyed = true;
-				if (go == null) ((Component)obj).gameObject.components.Remove((Component)obj);
+				else ((Component)obj).gameObject.components.Remove((Component)obj);
 				coroutines.RemoveAll(r => r.Owner.destroyed);
 				invokes.RemoveAll(i => i.Owner.destroyed);
 			}

@@ -60,7 +60,7 @@ namespace UnityEngine
 
 		public bool activeInHierarchy
 		{
-			get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+			get { return activeSelf && (ReferenceEquals(transform.parent, null) || transform.parent.gameObject.activeInHierarchy); }
 		}
 
 		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
@@ -158,9 +158,9 @@ namespace UnityEngine
 			set
 			{
 				bool was = gameObject.activeInHierarchy;
-				if (parentTransform != null) parentTransform.children.Remove(this); else Host.roots.Remove(this);
+				if (!ReferenceEquals(parentTransform, null)) parentTransform.children.Remove(this); else Host.roots.Remove(this);
 				parentTransform = value;
-				if (value != null) value.children.Add(this); else Host.roots.Add(this);
+				if (!ReferenceEquals(value, null)) value.children.Add(this); else Host.roots.Add(this);
 				if (was != gameObject.activeInHierarchy) Host.ActiveChanged(gameObject, !was);
 			}
 		}
@@ -169,7 +169,7 @@ namespace UnityEngine
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 
-		internal string Path { get { return parentTransform == null ? name : parentTransform.Path + "/" + name; } }
+		internal string Path { get { return ReferenceEquals(parentTransform, null) ? name : parentTransform.Path + "/" + name; } }
 
 		/// <summary>Relative path of child names; inactive children are found too.</summary>
 		public Transform FindChild(string path)
