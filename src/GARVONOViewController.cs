@@ -287,7 +287,7 @@ public class GARVONOViewController : MonoBehaviour, GARVONOInterface, JALMEVIOCo
 						DRCommunicationPopUpUtility.Inst.CreateCommonErrorPopUp(result.Message);
 						// The form is reopened only when no login popup exists, so repeated
 						// failures do not stack copies.
-						if(GameObject.Find("PopUpJALMEVIOLogin2(Clone)") == null){
+						if(GameObject.Find("PopUpJALMEVIOLogin(Clone)") == null){
 							GameObject loginPopupobj = DRUtility.Instantiate(this.LoginPopupObj,this.gameObject.transform);
 							JALMEVIOLoginPopupSettings = DRPopUpUtility.GetDefaultOriginalPopupSettings();
 							

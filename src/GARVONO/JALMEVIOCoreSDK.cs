@@ -17,6 +17,7 @@ namespace GARVONO
 
 		private readonly JALMEVIOCryptoEncoder encoder = new JALMEVIOCryptoEncoder();
 		private readonly JALMEVIOAuthentication authentication = new JALMEVIOAuthentication();
+		private bool isHealthChecking;
 
 		private JALMEVIODataObject Data
 		{
@@ -52,11 +53,16 @@ namespace GARVONO
 				EvraNexAPIClient.ChangeToProduction();
 			}
 			JALMEVIODataObject.AIS_URL = EvraNexAPIClient.OTK_PRODCUTION_URL_AIS;
-			StartCoroutine(HealthCheck());
+			// Every view of the title initialises the SDK; one health check at a time walks the platform URLs.
+			if (!isHealthChecking)
+			{
+				StartCoroutine(HealthCheck());
+			}
 		}
 
 		private IEnumerator HealthCheck()
 		{
+			isHealthChecking = true;
 			WWW www = new WWW(EvraNexAPIClient.USING_PLATFORM_URL + EvraNexAPIClient.CHECK_PLATFORM_STATUS);
 			yield return www;
 			while (IsUnreachable(www) && EvraNexAPIClient.TryNextPlatformURL())
@@ -64,6 +70,7 @@ namespace GARVONO
 				www = new WWW(EvraNexAPIClient.USING_PLATFORM_URL + EvraNexAPIClient.CHECK_PLATFORM_STATUS);
 				yield return www;
 			}
+			isHealthChecking = false;
 			CoreSDKDelegate.HealthCheckCallback(ToResult(www));
 		}
 
