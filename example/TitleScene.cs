@@ -4,10 +4,14 @@ using UnityEngine;
 /// <summary>
 /// What the title scene holds, built as the scene file would: the "GARVONO" SDK object, the title root down
 /// to TapCollision, the account buttons with GARVONOViewController and its popup prefabs, and the
-/// JALMEVIOTitleSceneManager. Prefabs are inactive objects; their copies are the popups shown.
+/// JALMEVIOTitleSceneManager. Prefabs sit under an inactive holder; their copies are the popups shown.
+/// Building the scene again unloads the one built before, as loading a scene does; "GARVONO" stays loaded.
 /// </summary>
 public class TitleScene
 {
+	private static TitleScene loaded;
+	private GameObject[] roots;
+	private GameObject prefabs;
 	public GameObject Garvono;
 	public JALMEVIOCoreSDK Sdk;
 	public JALMEVIODataObject Data;
@@ -20,17 +24,37 @@ public class TitleScene
 
 	public static TitleScene Build()
 	{
+		if (loaded != null)
+		{
+			foreach (GameObject old in loaded.roots)
+			{
+				if (old == null) continue;
+				old.SetActive(false);
+				Object.Destroy(old);
+			}
+			Host.Frame(0f);
+		}
 		TitleScene scene = new TitleScene();
 		DRTemporaryGameData.DRSceneNameHistory.NowSceneName = "BootTitleScene";
-		scene.Garvono = new GameObject("GARVONO");
-		scene.Data = scene.Garvono.AddComponent<JALMEVIODataObject>();
-		scene.Data.JALMEVIOGameID = "18";
-		scene.Data.JALMEVIOCountryID = "TH";
-		scene.Data.JALMEVIOGameVersion = "1.0.0";
-		scene.Sdk = scene.Garvono.AddComponent<JALMEVIOCoreSDK>();
-		new GameObject("AttachUI");
+		scene.Garvono = GameObject.Find("GARVONO");
+		if (scene.Garvono == null)
+		{
+			scene.Garvono = new GameObject("GARVONO");
+			JALMEVIODataObject data = scene.Garvono.AddComponent<JALMEVIODataObject>();
+			data.JALMEVIOGameID = "18";
+			data.JALMEVIOCountryID = "TH";
+			data.JALMEVIOGameVersion = "1.0.0";
+			scene.Garvono.AddComponent<JALMEVIOCoreSDK>();
+		}
+		scene.Data = scene.Garvono.GetComponent<JALMEVIODataObject>();
+		scene.Sdk = scene.Garvono.GetComponent<JALMEVIOCoreSDK>();
+		loaded = scene;
+		GameObject attach = new GameObject("AttachUI");
+		scene.prefabs = new GameObject("TitlePrefabs");
+		scene.prefabs.SetActive(false);
 
 		GameObject root = new GameObject("BootTitleSceneRoot");
+		scene.roots = new[] { attach, scene.prefabs, root };
 		GameObject ui = Child(Child(Child(root, "D01 - X2000 - 2DCommonUI"), "2DUI"), "01_Default");
 		scene.TapCollision = Child(ui, "TapCollision");
 		scene.TapCollision.AddComponent<DRBootTitleStartTap>();
@@ -73,15 +97,15 @@ public class TitleScene
 		view.ChooseLanguagesPopupObj = Prefab<GARVONOSelectLanguagesPopup>("PopUpJALMEVIOSelectLanguages", (p, o) =>
 		{
 			p.EngBG = Child(o, "EngBG").AddComponent<UISprite>(); p.ThaiBG = Child(o, "ThaiBG").AddComponent<UISprite>(); p.cacheButton = CacheButton;
+			p.EngBG.spriteName = "eng-normal"; p.ThaiBG.spriteName = "th-normal";
 		});
 		view.JALMEVIOSetting = Prefab<GARVONOSettingPopup>("PopUpJALMEVIOSetting", (p, o) => { p.cacheButton = CacheButton; });
 		return view;
 	}
 
-	private static GameObject Prefab<T>(string name, System.Action<T, GameObject> wire) where T : DRPopUpWindowBase, new()
+	private GameObject Prefab<T>(string name, System.Action<T, GameObject> wire) where T : DRPopUpWindowBase, new()
 	{
-		GameObject prefab = new GameObject(name);
-		prefab.SetActive(false);
+		GameObject prefab = Child(prefabs, name);
 		prefab.AddComponent<UIPanel>();
 		wire(prefab.AddComponent<T>(), prefab);
 		return prefab;

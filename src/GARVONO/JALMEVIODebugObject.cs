@@ -21,7 +21,7 @@ namespace GARVONO
 
         private void Start()
         {
-            string currentLang = JALMEVIOUtilities.GetLocaleLanguages();
+            currentLang = JALMEVIOUtilities.GetLocaleLanguages();
             PlayerPrefs.SetString("lang", currentLang);
 
             if (!PlayerPrefs.HasKey ("server")) {
