@@ -12,6 +12,14 @@ public class JALMEVIOPaymentController : MonoBehaviour
 	// Android.
 	public List<GoogleSkuInfo> ProductListAndroid;
 
+	// The store's details of the Android products, asked once when the controller starts.
+	void Start()
+	{
+		List<DRData.DRDataShopProduct> products;
+		DRData.DRDataManager.Instance.EconomyManager.ShopPaidCurrency.ProductListDict.TryGetValue(DRData.EPlatformType.Android, out products);
+		ProductListAndroid = GoogleStore.QuerySkuDetails((products ?? new List<DRData.DRDataShopProduct>()).ConvertAll(p => p.ProductID));
+	}
+
 	private string tempProductID = null;
 	public string TempProductID
 	{

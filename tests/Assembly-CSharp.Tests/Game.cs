@@ -26,6 +26,7 @@ public static class Game
 		JALMEVIODataObject.PushSceneName = string.Empty;
 		DRPresentListManager.IsForceOpenGiftBox = false;
 		GARVONOSelectLanguagesPopup.IsClickClosedButton = false;
+		DRServerTime.SetServerTime(System.DateTime.Now);
 	}
 
 	/// <summary>The open popups under AttachUI, by object name.</summary>
