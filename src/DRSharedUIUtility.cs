@@ -32,7 +32,7 @@ public static class DRSharedUIUtility
 	/// <summary>True until the spend effect's next frame.</summary>
 	public static bool GetNowConsumptionStaminaDirection()
 	{
-		return consumptionFrame >= 0 && Time.frameCount <= consumptionFrame;
+		return Time.frameCount == consumptionFrame;
 	}
 }
 

@@ -50,6 +50,12 @@ public static class Game
 		return Popups().Select(p => p.GetComponent<DRCommonPopUpMessageBox>()).LastOrDefault(b => b != null);
 	}
 
+	/// <summary>Sets a field as the scene's inspector would, private ones included.</summary>
+	public static void Inspect(object target, string field, object value)
+	{
+		target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+	}
+
 	public static void Frames(int count)
 	{
 		for (int i = 0; i < count; i++) Host.Frame(0.1f);
