@@ -25,7 +25,7 @@ public class JALMEVIOEveryPlay : MonoBehaviour
 		Everyplay.UploadDidComplete += UploadCallback;
 	}
 	
-	private void Destroy()
+	private void OnDestroy()
 	{
 		// Unsubscribe to events
 		Everyplay.RecordingStarted -= StartRecording;

@@ -27,6 +27,8 @@ public static class Game
 		DRPresentListManager.IsForceOpenGiftBox = false;
 		GARVONOSelectLanguagesPopup.IsClickClosedButton = false;
 		DRServerTime.SetServerTime(System.DateTime.Now);
+		DRDateChangeCheck.Inst.LoadedDate = DRServerTime.Time.Date;
+		DRBattleResultManager.JALMEVIOIsAvailableRequest = false;
 	}
 
 	/// <summary>The open popups under AttachUI, by object name.</summary>
