@@ -21,12 +21,12 @@ public class BattleResultTests
 		new GameObject("AttachUI");
 		GameObject prefabs = new GameObject("Prefabs");
 		prefabs.SetActive(false);
-		GameObject resultPrefab = Child(prefabs, "PopUpJALMEVIOBattleResult");
+		GameObject resultPrefab = Game.Child(prefabs, "PopUpJALMEVIOBattleResult");
 		resultPrefab.AddComponent<UIPanel>();
-		GameObject upload = Child(Child(resultPrefab, "PopUp"), "UploadVideoButton");
+		GameObject upload = Game.Child(Game.Child(resultPrefab, "PopUp"), "UploadVideoButton");
 		upload.AddComponent<UIButton>();
-		Child(upload, "Label").AddComponent<UILabel>();
-		GameObject uploadPrefab = Child(prefabs, "PopUpJALMEVIOUploadVideo");
+		Game.Child(upload, "Label").AddComponent<UILabel>();
+		GameObject uploadPrefab = Game.Child(prefabs, "PopUpJALMEVIOUploadVideo");
 		uploadPrefab.AddComponent<UIPanel>();
 		uploadPrefab.AddComponent<JALMEVIOUploadVideoPopup>();
 		resultPrefab.AddComponent<JALMEVIOBattleResultPopup>().UploadPopup = uploadPrefab;
@@ -44,13 +44,6 @@ public class BattleResultTests
 		DRDataManager.Instance.QuestManager.SpecialQuestGroupList.Add(special);
 		DRDataManager.Instance.UnitManager.UnitCountMyMax = 100;
 		DRSceneNameHistory.NowSceneName = "BattleResultScene";
-	}
-
-	private static GameObject Child(GameObject parent, string name)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.parent = parent.transform;
-		return child;
 	}
 
 	private static DRDataQuestGroup Group(long id, params long[] questIds)

@@ -58,6 +58,13 @@ public static class Game
 		target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
 	}
 
+	public static GameObject Child(GameObject parent, string name)
+	{
+		GameObject child = new GameObject(name);
+		child.transform.parent = parent.transform;
+		return child;
+	}
+
 	public static void Frames(int count)
 	{
 		for (int i = 0; i < count; i++) Host.Frame(0.1f);

@@ -44,7 +44,7 @@ public class QuestSortieTests
 
 		GameObject ui = new GameObject("UIRoot");
 		new GameObject("AttachUI").transform.parent = ui.transform;
-		GameObject helper = Child(ui, "MessageBoxHelper");
+		GameObject helper = Game.Child(ui, "MessageBoxHelper");
 		helper.AddComponent<JALMEVIOMessageBoxHelper>();
 		helper.AddComponent<DRStaminaRecoveryPopUpButton>();
 		shortcut = new GameObject("GARVONO").AddComponent<JALMEVIOBattleShotcut>();
@@ -53,7 +53,7 @@ public class QuestSortieTests
 		obj.SetActive(false);
 		menu = obj.AddComponent<DRQuestSortieBottomMenu>();
 		menu.RefNormalSortieButtonObj = Button(obj, "NormalSortie", out normalSprite, out menu.RefNormalSortieButtonCollider);
-		recButtons = Child(obj, "RecSortieButtons");
+		recButtons = Game.Child(obj, "RecSortieButtons");
 		menu.RefActiveLobiRecSortieButtonsObj = recButtons;
 		menu.RefNoVideoCapturingSortieButtonObj = Button(recButtons, "NoRecSortie", out noRecSprite, out menu.RefNoVideoCapturingSortieButtonCollider);
 		menu.RefNormalSortieButtonSprite = normalSprite;
@@ -70,28 +70,21 @@ public class QuestSortieTests
 		Game.Inspect(menu, "RefUseMicButtonSprite", micSprite);
 		Game.Inspect(menu, "RefRecButtonCollider", recCollider);
 		Game.Inspect(menu, "RefUseMicButtonCollider", micCollider);
-		impossibleRec = Child(obj, "ImpossibleRec");
+		impossibleRec = Game.Child(obj, "ImpossibleRec");
 		Game.Inspect(menu, "RefImpossibleRecObj", impossibleRec);
-		talk = Child(obj, "Talk").AddComponent<DRQuestSortieTalkController>();
+		talk = Game.Child(obj, "Talk").AddComponent<DRQuestSortieTalkController>();
 		GameObject prefabs = new GameObject("Prefabs");
 		prefabs.SetActive(false);
-		Game.Inspect(talk, "prefabTalkSystem", Child(prefabs, "TalkSystem").AddComponent<DRTalkSystemController>());
+		Game.Inspect(talk, "prefabTalkSystem", Game.Child(prefabs, "TalkSystem").AddComponent<DRTalkSystemController>());
 		Game.Inspect(menu, "refTalkController", talk);
 		obj.SetActive(true);
 		DRSceneNameHistory.NowSceneName = "QuestHelperSelectScene";
 		DRCommonUIUtility.ChangeScene("QuestSortieConfirmationScene");
 	}
 
-	private static GameObject Child(GameObject parent, string name)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.parent = parent.transform;
-		return child;
-	}
-
 	private static GameObject Button(GameObject parent, string name, out UISprite sprite, out BoxCollider2D collider)
 	{
-		GameObject button = Child(parent, name);
+		GameObject button = Game.Child(parent, name);
 		sprite = button.AddComponent<UISprite>();
 		collider = button.AddComponent<BoxCollider2D>();
 		collider.size = new Vector2(100f, 80f);
@@ -172,6 +165,7 @@ public class QuestSortieTests
 		Start();
 		Sortie();
 		Assert.Equal(23, player.Stamina);
+		Assert.InRange((DRCommonUIUtility.LocalNotificationTime - DRServerTime.Time).TotalSeconds, 5990, 6000);
 		Assert.Equal(101001, DRDataManager.Instance.QuestManager.PlayerCurrentQuest.Route.ID);
 		Assert.Same(quest, shortcut.mainQuestData);
 		Assert.Null(shortcut.spQuestData);

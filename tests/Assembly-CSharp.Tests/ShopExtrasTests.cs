@@ -20,9 +20,7 @@ public class ShopExtrasTests
 
 	private static T Labelled<T>(GameObject parent, string name) where T : Component, new()
 	{
-		GameObject child = new GameObject(name);
-		child.transform.parent = parent.transform;
-		return child.AddComponent<T>();
+		return Game.Child(parent, name).AddComponent<T>();
 	}
 
 	private DRBootPurchaseUnitButton UnitButton()

@@ -42,13 +42,13 @@ public class ShopTests
 		shop.SetActive(false);
 		list = shop.AddComponent<DRPurchaseMagicStoneListManager>();
 		list.RefSlideFadeUIData = shop.AddComponent<DRUIMoveSceneStart>();
-		list.RefScrollListData = Child(shop, "ScrollList").AddComponent<DRScrollListData>();
-		list.RefScrollListData.WrapContent = Child(list.RefScrollListData.gameObject, "WrapContent").AddComponent<UIWrapContent>();
+		list.RefScrollListData = Game.Child(shop, "ScrollList").AddComponent<DRScrollListData>();
+		list.RefScrollListData.WrapContent = Game.Child(list.RefScrollListData.gameObject, "WrapContent").AddComponent<UIWrapContent>();
 		list.RefScrollListData.WrapContent.itemSize = 150;
-		list.RefScrollListData.ListScrollView = Child(shop, "ScrollView").AddComponent<UIScrollView>();
-		list.RefScrollListData.ListScrollView.verticalScrollBar = Child(shop, "ScrollBar").AddComponent<UIScrollBar>();
-		list.RefScrollListData.DammyElementWidget = Child(shop, "Dammy").AddComponent<UIWidget>();
-		terms = Child(shop, "Terms");
+		list.RefScrollListData.ListScrollView = Game.Child(shop, "ScrollView").AddComponent<UIScrollView>();
+		list.RefScrollListData.ListScrollView.verticalScrollBar = Game.Child(shop, "ScrollBar").AddComponent<UIScrollBar>();
+		list.RefScrollListData.DammyElementWidget = Game.Child(shop, "Dammy").AddComponent<UIWidget>();
+		terms = Game.Child(shop, "Terms");
 		list.RefPurchaseTermsDataObj = terms;
 		for (int i = 0; i < 4; i++)
 		{
@@ -65,36 +65,29 @@ public class ShopTests
 		return new DRDataShopProduct { ID = id, ProductID = productId, Name = name, Item = new DRDataShopItem { ID = 3, Amount = amount, Name = "Magic Stone" } };
 	}
 
-	private static GameObject Child(GameObject parent, string name)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.parent = parent.transform;
-		return child;
-	}
-
 	private static DRBootPurchaseMagicStoneButton Row(GameObject parent, int index)
 	{
-		GameObject obj = Child(parent, "Row" + index);
+		GameObject obj = Game.Child(parent, "Row" + index);
 		obj.SetActive(false);
 		DRBootPurchaseMagicStoneButton row = obj.AddComponent<DRBootPurchaseMagicStoneButton>();
-		GameObject tween = Child(obj, "Base");
+		GameObject tween = Game.Child(obj, "Base");
 		tween.transform.localPosition = new Vector3(0f, -150f * index, 0f);
 		row.RefTweenParentTransform = tween.transform;
-		Child(tween, "Background").AddComponent<UISprite>();
-		Child(tween, "JALMEVIOSpecialInoButton").SetActive(false);
-		row.MagicStoneLabel = Child(obj, "Name").AddComponent<UILabel>();
-		row.MagicStoneNumLabel = Child(obj, "Num").AddComponent<UILabel>();
-		row.ValueLabel = Child(obj, "Value").AddComponent<UILabel>();
-		row.ItemTexture = Child(obj, "Texture").AddComponent<UITexture>();
-		row.ItemDataTransform = Child(obj, "ItemData").transform;
-		row.PriceDataTransform = Child(obj, "PriceData").transform;
-		row.ButtonTransform = Child(obj, "Button").transform;
-		GameObject bonus = Child(obj, "BonusData");
+		Game.Child(tween, "Background").AddComponent<UISprite>();
+		Game.Child(tween, "JALMEVIOSpecialInoButton").SetActive(false);
+		row.MagicStoneLabel = Game.Child(obj, "Name").AddComponent<UILabel>();
+		row.MagicStoneNumLabel = Game.Child(obj, "Num").AddComponent<UILabel>();
+		row.ValueLabel = Game.Child(obj, "Value").AddComponent<UILabel>();
+		row.ItemTexture = Game.Child(obj, "Texture").AddComponent<UITexture>();
+		row.ItemDataTransform = Game.Child(obj, "ItemData").transform;
+		row.PriceDataTransform = Game.Child(obj, "PriceData").transform;
+		row.ButtonTransform = Game.Child(obj, "Button").transform;
+		GameObject bonus = Game.Child(obj, "BonusData");
 		row.BonusDataTransform = bonus.transform;
-		row.BonusLimitLabel = Child(bonus, "Limit").AddComponent<UILabel>();
-		row.BonusTextLabel = Child(bonus, "Text").AddComponent<UILabel>();
-		row.BonusMagicStoneValueLabel = Child(bonus, "Amount").AddComponent<UILabel>();
-		row.BonusIconSprite = Child(bonus, "Icon").AddComponent<UISprite>();
+		row.BonusLimitLabel = Game.Child(bonus, "Limit").AddComponent<UILabel>();
+		row.BonusTextLabel = Game.Child(bonus, "Text").AddComponent<UILabel>();
+		row.BonusMagicStoneValueLabel = Game.Child(bonus, "Amount").AddComponent<UILabel>();
+		row.BonusIconSprite = Game.Child(bonus, "Icon").AddComponent<UISprite>();
 		return row;
 	}
 
@@ -240,7 +233,7 @@ public class ShopTests
 
 	private static GameObject Prefab<T>(GameObject holder, string name) where T : DRPopUpWindowBase, new()
 	{
-		GameObject prefab = Child(holder, name);
+		GameObject prefab = Game.Child(holder, name);
 		prefab.AddComponent<UIPanel>();
 		prefab.AddComponent<T>();
 		return prefab;
@@ -252,8 +245,8 @@ public class ShopTests
 		GameObject holder = new GameObject("Prefabs");
 		holder.SetActive(false);
 		DRPurchaseMagicStoneTerms legal = new GameObject("Terms").AddComponent<DRPurchaseMagicStoneTerms>();
-		legal.RefIOSRestartLabelObj = Child(legal.gameObject, "IOSRestart");
-		legal.RefAndroidRestartLabelObj = Child(legal.gameObject, "AndroidRestart");
+		legal.RefIOSRestartLabelObj = Game.Child(legal.gameObject, "IOSRestart");
+		legal.RefAndroidRestartLabelObj = Game.Child(legal.gameObject, "AndroidRestart");
 		legal.RefAndroidRestartLabelObj.SetActive(false);
 		legal.RefFundSettlementLawPopUpObj = Prefab<DRFundSettlementLawPopUp>(holder, "FundSettlementLaw");
 		legal.RefSpecifiedCommercialTransactionsPopUpObj = Prefab<DRPopUpWindowBase>(holder, "CommercialTransactions");

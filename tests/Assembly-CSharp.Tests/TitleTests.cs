@@ -176,6 +176,12 @@ public class TitleTests
 		Assert.Equal("https://api2.platform.example", EvraNexAPIClient.USING_PLATFORM_URL);
 
 		Game.Reset();
+		PlatformServer.Serve().Maintenance = true;
+		TitleScene.Build();
+		Game.Frames(3);
+		Assert.Equal("Failed to connect to Game Server\nPlease try again later.", Game.Message());
+
+		Game.Reset();
 		TitleScene.Build();
 		Game.Frames(3);
 		Assert.Contains("Failed to connect to Game Server\nPlease try again later.", Game.Message());
