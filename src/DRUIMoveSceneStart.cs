@@ -14,6 +14,7 @@ public class DRUIMoveSceneStart : MonoBehaviour
 	}
 
 	private List<MoveUI> moveUIList = new List<MoveUI>();
+	private bool isMovedIn;
 
 	public int MoveFinishedUICount { get; private set; }
 
@@ -21,6 +22,7 @@ public class DRUIMoveSceneStart : MonoBehaviour
 	{
 		moveUIList = new List<MoveUI>();
 		MoveFinishedUICount = 0;
+		isMovedIn = false;
 	}
 
 	public void AddMoveUI(GameObject obj, bool flag, Vector3 from, Vector3 to, GameObject target, string message, float posY)
@@ -36,6 +38,7 @@ public class DRUIMoveSceneStart : MonoBehaviour
 	/// <summary>Puts each UI at its end position and sends its message to its target.</summary>
 	public void StartMoveUI()
 	{
+		isMovedIn = true;
 		foreach (MoveUI move in moveUIList)
 		{
 			move.Obj.transform.localPosition = move.To;
@@ -57,10 +60,11 @@ public class DRUIMoveSceneStart : MonoBehaviour
 		moveUIList = moveUIList.OrderByDescending(m => m.PosY).ToList();
 	}
 
-	/// <summary>A UI shown again by a list is put back at its end position.</summary>
+	/// <summary>A UI that a list shows again after the move in is put back at its end position.</summary>
 	public void RefreshAdditionalUIDataPosition(GameObject obj)
 	{
-		foreach (MoveUI move in moveUIList.Where(m => m.Target == obj && m.Obj.transform.localPosition.x != m.From.x))
+		if (!isMovedIn) return;
+		foreach (MoveUI move in moveUIList.Where(m => m.Target == obj))
 		{
 			move.Obj.transform.localPosition = move.To;
 		}
@@ -69,6 +73,7 @@ public class DRUIMoveSceneStart : MonoBehaviour
 	/// <summary>Moves every UI back out.</summary>
 	public void FinishScene()
 	{
+		isMovedIn = false;
 		foreach (MoveUI move in moveUIList)
 		{
 			move.Obj.transform.localPosition = move.From;

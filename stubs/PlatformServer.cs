@@ -54,7 +54,7 @@ namespace GARVONO
 				Account user = Session(form);
 				return user == null ? Error(104, "Session is not valid.") : Data(new { ota = Guid.NewGuid().ToString("N") });
 			}
-			if (TokenFields.Any(f => !form.ContainsKey(f) || form[f] == string.Empty && f.StartsWith("s")))
+			if (TokenFields.Any(f => !form.ContainsKey(f)))
 			{
 				return Answer(400, new { error = new { code = "400", message = "Missing request token." } });
 			}
