@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using DRData;
 
-
 // What the game keeps between scenes: the scene history and the player's selections.
-
 namespace DRTemporaryGameData
 {
 	public static class DRSceneNameHistory
