@@ -22,10 +22,9 @@ public static class DRSharedUIUtility
 		return DRData.DRDataManager.Instance.UserManager.Player.Stamina;
 	}
 
-	/// <summary>Lowers the player's stamina and starts the spend effect.</summary>
+	/// <summary>Starts the spend effect; the server's prepare answer has already lowered the stamina.</summary>
 	public static void StartConsumptionStamina(int need)
 	{
-		DRData.DRDataManager.Instance.UserManager.Player.Stamina -= need;
 		consumptionFrame = Time.frameCount;
 	}
 

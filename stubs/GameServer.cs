@@ -95,6 +95,7 @@ public class DRPostMagicStonePurchaseNetworkCtrl : DRNetworkCtrlBase
 		string productId = GoogleStore.PendingProductId;
 		DRDataShopProduct product = DRDataManager.Instance.EconomyManager.ShopPaidCurrency.ProductListDict.Values
 			.SelectMany(list => list).First(p => p.ProductID == productId);
+		Payment().TempProductID = productId;
 		Grant(product, networkEvent);
 	}
 
@@ -136,7 +137,7 @@ public class DRGetServerStateNetworkCtrl : DRNetworkCtrlBase
 	}
 }
 
-/// <summary>Prepares the quest route: refused with code 22330 when the player's stamina is short.</summary>
+/// <summary>Prepares the quest route and spends its stamina: refused with code 22330 when the stamina is short.</summary>
 public class DRPutQuestPrepareNetworkCtrl : DRNetworkCtrlBase
 {
 	public const int StaminaShortCode = 22330;
@@ -146,11 +147,17 @@ public class DRPutQuestPrepareNetworkCtrl : DRNetworkCtrlBase
 		DRDataQuestManager quests = DRDataManager.Instance.QuestManager;
 		DRDataQuest quest = quests.MainQuestCategoryList.SelectMany(c => c.QuestGroupList).Concat(quests.SpecialQuestGroupList)
 			.SelectMany(g => g.QuestList).First(q => q.ID == routeID);
-		if (DRDataManager.Instance.UserManager.Player.Stamina < quest.StaminaRequired)
+		// The cost as the sortie menu shows it: reduced by the group's active stamina event, rounded down.
+		int need = quest.StaminaRequired;
+		DRDataQuestEvent questEvent = quest.QuestGroup.GetActiveEvent(DRServerTime.Time);
+		if (questEvent != null && questEvent.Type == EQuestEventType.Stamina) need = Mathf.FloorToInt(need * (1.0f - questEvent.Factor));
+		DRDataPlayer player = DRDataManager.Instance.UserManager.Player;
+		if (player.Stamina < need)
 		{
 			Refuse(StaminaShortCode);
 			return;
 		}
+		player.Stamina -= need;
 		quests.PlayerCurrentQuest = new DRDataPlayerQuest { Route = new DRDataQuestRoute { ID = routeID } };
 		Succeed(networkEvent);
 	}

@@ -30,7 +30,7 @@ namespace UnityEngine
 		private static readonly List<Object> pendingDestroy = new List<Object>();
 		internal static readonly Dictionary<string, Func<string, Dictionary<string, string>, KeyValuePair<int, string>>> servers =
 			new Dictionary<string, Func<string, Dictionary<string, string>, KeyValuePair<int, string>>>();
-				private static bool backPending;
+		private static bool backPending;
 		internal static bool backDown;
 
 		/// <summary>Every URL that Application.OpenURL was asked to open, oldest first.</summary>

@@ -162,10 +162,11 @@ public class QuestSortieTests
 	public void SortieSpendsStaminaPlaysTheTalkOnceAndGoesToBattle()
 	{
 		group.EventList.Add(new DRDataQuestEvent { Type = EQuestEventType.Stamina, Factor = 0.5f });
+		player.Stamina = 10;
 		Start();
 		Sortie();
-		Assert.Equal(23, player.Stamina);
-		Assert.InRange((DRCommonUIUtility.LocalNotificationTime - DRServerTime.Time).TotalSeconds, 5990, 6000);
+		Assert.Equal(3, player.Stamina);
+		Assert.InRange((DRCommonUIUtility.LocalNotificationTime - DRServerTime.Time).TotalSeconds, 14090, 14100);
 		Assert.Equal(101001, DRDataManager.Instance.QuestManager.PlayerCurrentQuest.Route.ID);
 		Assert.Same(quest, shortcut.mainQuestData);
 		Assert.Null(shortcut.spQuestData);
@@ -181,11 +182,13 @@ public class QuestSortieTests
 		SelectPartyUnitData.FocusPartyData = new PartyData { ID = 3 };
 		group.Type = EQuestType.Special;
 		DRSceneNameHistory.NowSceneName = "QuestSortieConfirmationScene";
+		player.Stamina = 7;
 		Sortie();
 		Game.Frames(1);
 		Assert.Null(talk.transform.FindChild("TalkSystem(Clone)"));
 		Game.Frames(1);
 		Assert.Equal("BattleScene", DRSceneNameHistory.NowSceneName);
+		Assert.Equal(0, player.Stamina);
 		Assert.Same(quest, shortcut.spQuestData);
 		Assert.Null(shortcut.mainQuestData);
 	}
@@ -198,9 +201,12 @@ public class QuestSortieTests
 		Sortie();
 		Assert.Equal("The party cost is over the limit.", Game.Message());
 		player.PartyCostMax = 25;
+		Host.PressBack();
+		Game.Frames(1);
+		Assert.Empty(Game.Popups());
+		Assert.Equal("QuestSortieConfirmationScene", DRSceneNameHistory.NowSceneName);
 
 		quest.SortieConditionSet = new DRDataSortieConditionSet { RequiredUnitBaseIDList = { 4, 12 } };
-		Game.MessageBox().OnButton1Click();
 		Sortie();
 		Assert.Equal("This party does not meet the sortie condition.", Game.Message());
 		quest.SortieConditionSet.RequiredUnitBaseIDList.Remove(12);
