@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// What the title scene holds, built as the scene file would: the "GARVONO" SDK object, the title root down
-/// to TapCollision, the account buttons with GARVONOViewController and its popup prefabs, and the
+/// to TapCollision, TapCollision and the account buttons with GARVONOViewController and its popup prefabs, and the
 /// JALMEVIOTitleSceneManager. Prefabs sit under an inactive holder; their copies are the popups shown.
 /// Building the scene again unloads the one built before, as loading a scene does; "GARVONO" stays loaded.
 /// </summary>
@@ -58,6 +58,7 @@ public class TitleScene
 		GameObject ui = Child(Child(Child(root, "D01 - X2000 - 2DCommonUI"), "2DUI"), "01_Default");
 		scene.TapCollision = Child(ui, "TapCollision");
 		scene.TapCollision.AddComponent<DRBootTitleStartTap>();
+		scene.AddView(scene.TapCollision);
 		scene.TapStartUI = Child(ui, "TapStartLabel");
 		scene.CacheButton = Child(ui, "CacheClearButton").AddComponent<DRBootTitleCacheClearButton>();
 

@@ -48,10 +48,10 @@ public static class GoogleStore
 	/// <summary>Buys the product: true when it was paid.</summary>
 	public static bool Purchase(string productId)
 	{
-		if (!nextPurchasePaid || !catalogue.ContainsKey(productId)) return false;
+		bool paid = nextPurchasePaid && catalogue.ContainsKey(productId);
 		nextPurchasePaid = false;
-		PendingProductId = productId;
-		return true;
+		if (paid) PendingProductId = productId;
+		return paid;
 	}
 
 	/// <summary>The game granted the purchase.</summary>

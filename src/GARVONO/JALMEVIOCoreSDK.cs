@@ -41,6 +41,7 @@ namespace GARVONO
 		{
 			Data.JALMEVIOGameID = gameId;
 			Data.JALMEVIOLang = lang;
+			JALMEVIODataObject.CurrentLang = lang;
 			Data.JALMEVIOCountryID = countryId;
 			Data.JALMEVIOGameVersion = gameVersion;
 			Lang = lang;

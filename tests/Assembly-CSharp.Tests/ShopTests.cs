@@ -227,6 +227,7 @@ public class ShopTests
 		Assert.Empty(server.PaymentLogs);
 		Game.MessageBox().OnButton1Click();
 		Assert.Equal(300, DRDataManager.Instance.EconomyManager.MagicStones);
+		Assert.Equal(new[] { "7 stone_300 finish" }, server.PaymentLogs);
 		Assert.Null(GoogleStore.PendingProductId);
 		Assert.Equal("The magic stones were added.", Game.Message());
 	}

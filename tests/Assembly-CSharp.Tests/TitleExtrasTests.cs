@@ -52,6 +52,13 @@ public class TitleExtrasTests
 		Assert.Equal(1, Caching.CleanCount);
 		Assert.True(GARVONOSelectLanguagesPopup.IsClickClosedButton);
 		Assert.Empty(Game.Popups("PopUpJALMEVIOSelectLanguages(Clone)"));
+
+		scene = TitleScene.Build();
+		Game.Frames(1);
+		scene.View.OnLoginButtonClick();
+		Game.Frames(1);
+		GameObject.Find("PopUpJALMEVIOLogin(Clone)").GetComponent<GARVONOLoginPopup>().OnForgotPassword();
+		Assert.Equal("https://www.account-portal.example/th/forget", Assert.Single(Host.OpenedUrls));
 	}
 
 	[Fact]

@@ -73,16 +73,22 @@ public class TitleTests
 	public void WrongPasswordShowsErrorAndKeepsOneLoginPopup()
 	{
 		SignUp("player@example.com", "player@example.com", "secret123");
-		LogIn("player@example.com", "wrongpass1");
+		server.Accounts.Single().Password = "changed456";
+		TitleScene next = TitleScene.Build();
+		Game.Frames(1);
+		next.TapCollision.GetComponent<GARVONOViewController>().OnAutoLogin();
+		Game.Frames(3);
 		Assert.Equal("The user name or password is wrong.", Game.Message());
-		GameObject.Find("PopUpJALMEVIOLogin(Clone)").GetComponent<GARVONOLoginPopup>().OnLoginButtonClick();
+		GARVONOLoginPopup popup = GameObject.Find("PopUpJALMEVIOLogin(Clone)").GetComponent<GARVONOLoginPopup>();
+		popup.userNameInput.value = "player@example.com";
+		popup.passwordInput.value = "secret123";
+		popup.OnLoginButtonClick();
 		Game.Frames(3);
 		Assert.Single(Game.Popups("PopUpJALMEVIOLogin(Clone)"));
 		Assert.Equal(2, Game.Popups("PopUpCommonError(Clone)").Count);
 
-		DRSceneNameHistory.NowSceneName = "BootTitleScene";
-		GameObject.Find("PopUpJALMEVIOLogin(Clone)").GetComponent<GARVONOLoginPopup>().passwordInput.value = "secret123";
-		GameObject.Find("PopUpJALMEVIOLogin(Clone)").GetComponent<GARVONOLoginPopup>().OnLoginButtonClick();
+		popup.passwordInput.value = "changed456";
+		popup.OnLoginButtonClick();
 		Game.Frames(3);
 		Assert.Empty(Game.Popups("PopUpJALMEVIOLogin(Clone)"));
 		Assert.Equal("ResourceDownloadScene", DRSceneNameHistory.NowSceneName);
