@@ -8,8 +8,7 @@ public class DRAndroidBackButtonInput : MonoBehaviour
 {
 	private void Update()
 	{
-		GameObject attach = GameObject.Find("AttachUI");
-		if (Input.GetKeyDown(KeyCode.Escape) && (attach == null || attach.transform.childCount == 0))
+		if (Input.GetKeyDown(KeyCode.Escape) && DRPopUpUtility.AttachUI.transform.childCount == 0)
 		{
 			DRCommonUIUtility.ChangeScene(DRTemporaryGameData.DRSceneNameHistory.PrevSceneName);
 		}
