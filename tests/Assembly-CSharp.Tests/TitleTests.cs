@@ -39,16 +39,6 @@ public class TitleTests
 		Game.Frames(3);
 	}
 
-	private void LogIn(string name, string password)
-	{
-		scene.View.OnLoginButtonClick();
-		GARVONOLoginPopup popup = Open<GARVONOLoginPopup>("PopUpJALMEVIOLogin");
-		popup.userNameInput.value = name;
-		popup.passwordInput.value = password;
-		popup.OnLoginButtonClick();
-		Game.Frames(3);
-	}
-
 	[Fact]
 	public void SignUpMakesAnAccountAndStarts()
 	{
