@@ -147,8 +147,8 @@ public class DRPutQuestPrepareNetworkCtrl : DRNetworkCtrlBase
 		DRDataQuestManager quests = DRDataManager.Instance.QuestManager;
 		DRDataQuest quest = quests.MainQuestCategoryList.SelectMany(c => c.QuestGroupList).Concat(quests.SpecialQuestGroupList)
 			.SelectMany(g => g.QuestList).First(q => q.ID == routeID);
-		// The cost as the sortie menu shows it: reduced by the group's active stamina event, rounded down.
-		int need = quest.StaminaRequired;
+		// The cost as the sortie menu spends it: none for a Gate quest, else reduced by the group's active stamina event, rounded down.
+		int need = quest.QuestGroup.Type == EQuestType.Gate ? 0 : quest.StaminaRequired;
 		DRDataQuestEvent questEvent = quest.QuestGroup.GetActiveEvent(DRServerTime.Time);
 		if (questEvent != null && questEvent.Type == EQuestEventType.Stamina) need = Mathf.FloorToInt(need * (1.0f - questEvent.Factor));
 		DRDataPlayer player = DRDataManager.Instance.UserManager.Player;

@@ -191,6 +191,15 @@ public class QuestSortieTests
 		Assert.Equal(0, player.Stamina);
 		Assert.Same(quest, shortcut.spQuestData);
 		Assert.Null(shortcut.mainQuestData);
+
+		SelectPartyUnitData.FocusPartyData = new PartyData { ID = 3 };
+		group.Type = EQuestType.Gate;
+		DRSceneNameHistory.NowSceneName = "QuestSortieConfirmationScene";
+		player.Stamina = 5;
+		Sortie();
+		Game.Frames(2);
+		Assert.Equal("BattleScene", DRSceneNameHistory.NowSceneName);
+		Assert.Equal(5, player.Stamina);
 	}
 
 	[Fact]
