@@ -103,6 +103,16 @@ public class QuestSortieTests
 		menu.OnQuestSortieButtonClick();
 	}
 
+	/// <summary>Sorties the same quest again as the given type, from the confirmation scene with a party chosen.</summary>
+	private void SortieAgain(EQuestType type, int stamina)
+	{
+		SelectPartyUnitData.FocusPartyData = new PartyData { ID = 3 };
+		group.Type = type;
+		DRSceneNameHistory.NowSceneName = "QuestSortieConfirmationScene";
+		player.Stamina = stamina;
+		Sortie();
+	}
+
 	[Fact]
 	public void StartLaysOutTheSortieButtons()
 	{
@@ -179,11 +189,7 @@ public class QuestSortieTests
 		Assert.Equal("BattleScene", DRSceneNameHistory.NowSceneName);
 		Assert.Empty(Game.Popups());
 
-		SelectPartyUnitData.FocusPartyData = new PartyData { ID = 3 };
-		group.Type = EQuestType.Special;
-		DRSceneNameHistory.NowSceneName = "QuestSortieConfirmationScene";
-		player.Stamina = 7;
-		Sortie();
+		SortieAgain(EQuestType.Special, 7);
 		Game.Frames(1);
 		Assert.Null(talk.transform.FindChild("TalkSystem(Clone)"));
 		Game.Frames(1);
@@ -192,11 +198,7 @@ public class QuestSortieTests
 		Assert.Same(quest, shortcut.spQuestData);
 		Assert.Null(shortcut.mainQuestData);
 
-		SelectPartyUnitData.FocusPartyData = new PartyData { ID = 3 };
-		group.Type = EQuestType.Gate;
-		DRSceneNameHistory.NowSceneName = "QuestSortieConfirmationScene";
-		player.Stamina = 5;
-		Sortie();
+		SortieAgain(EQuestType.Gate, 5);
 		Game.Frames(2);
 		Assert.Equal("BattleScene", DRSceneNameHistory.NowSceneName);
 		Assert.Equal(5, player.Stamina);
