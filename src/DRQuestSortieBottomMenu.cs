@@ -9,7 +9,7 @@ using DRTemporaryGameData;
 /// Bottom menu of the quest sortie screen. The sortie flow runs in order: party cost check, sortie
 /// condition check, time-attack ranking popup, store review popup, server state request, prepare
 /// request, stamina spend, talk, then the battle scene. Each popup step hands off to the next only
-/// from its close callback, and only when Yes was chosen.
+/// from its close callback; the ranking popup only when Yes was chosen.
 /// </summary>
 public class DRQuestSortieBottomMenu : MonoBehaviour
 {
@@ -124,6 +124,8 @@ public class DRQuestSortieBottomMenu : MonoBehaviour
 
         // 音声ボタンのチェック
         IsUseMicButtonEnable = DRPlayerPrefs.HasKey(DRCommonUIUtility.LobiSortieMicEnableSaveKey) ? bool.Parse(DRPlayerPrefs.GetString(DRCommonUIUtility.LobiSortieMicEnableSaveKey)) : false;
+        // 録画ボタンのチェック
+        IsRecButtonEnable = DRPlayerPrefs.HasKey(DRCommonUIUtility.LobiSortieRecEnableSaveKey) ? bool.Parse(DRPlayerPrefs.GetString(DRCommonUIUtility.LobiSortieRecEnableSaveKey)) : false;
 
         // 録画ボタンが設定で有効にされているかのチェック
         var videoCaptureJalmevioLoadFlag = DRPlayerPrefs.HasKey(DRCommonUIUtility.VideoCapturingSettingSaveKey)
@@ -226,12 +228,10 @@ public class DRQuestSortieBottomMenu : MonoBehaviour
         }
 
         // CanRecord is set on every path below, so it never keeps a value from a previous scene.
-        // It is true only when the setting key is present, the record flag is 1, and the quest
-        // allows recording.
-        if (DRPlayerPrefs.HasKey(DRCommonUIUtility.VideoCapturingSettingSaveKey) == true)
+        // It is true only when the setting is 1, the record flag is 1, and the quest allows
+        // recording.
+        if (videoCaptureJalmevioLoadFlag == true)
         {
-            // The setting key's value is not checked here, only that it exists. SwitchRecButton
-            // also requires that value to be 1.
             if (DRPlayerPrefs.HasKey(DRCommonUIUtility.JALMEVIOEveryPlayEnableRecord) == true
                 && DRPlayerPrefs.GetInt(DRCommonUIUtility.JALMEVIOEveryPlayEnableRecord) == 1)
             {
@@ -717,11 +717,11 @@ public class DRQuestSortieBottomMenu : MonoBehaviour
     // 攻略前のレビュー確認ポップアップが閉じた時の挙動
     private void OnStoreReviewCheckPopUpClose()
     {
-        // Yes以外のボタンか閉じるボタンを選択したら何も起きない
+        // Yes以外のボタンか閉じるボタンを選択したらレビューせずに出撃する
         if ( IsStoreReview == false )
         {
-            // Declining the review ends the sortie flow. No server request is sent and no battle
-            // starts.
+            // Declining the review saves no review version and goes on to the sortie.
+            StartBeforeBattleCommunication();
             return;
         }
         // The review version is saved to the server first. The sortie continues only after that

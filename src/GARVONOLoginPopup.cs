@@ -58,11 +58,15 @@ public class GARVONOLoginPopup : DRPopUpWindowBase
 	public void OnSignupButtonClick()
 	{
 		this.IsDataSend = false;
-		// The popup closes first, then signup is opened through "JALMEVIOLoginButton"; this path has no
-		// fallback.
+		// The popup closes first, then signup is opened through "JALMEVIOLoginButton", or "TapCollision"
+		// when the login button is not in the scene, as for login.
 		base.ClosePopUpWindow();
 
-		GameObject.Find("JALMEVIOLoginButton").GetComponent<GARVONOViewController>().OnSignupButtonClick();
+		GameObject viewObj = GameObject.Find("JALMEVIOLoginButton");
+		if (viewObj == null) {
+			viewObj = GameObject.Find("TapCollision");
+		}
+		viewObj.GetComponent<GARVONOViewController>().OnSignupButtonClick();
 	}
 	
 	public void OnForgotPassword()

@@ -55,9 +55,13 @@ public class GARVONOSignupPopup : DRPopUpWindowBase
 	
 	public void OnSignupButtonClick()
 	{
-        // Needs an "JALMEVIOLoginButton" object holding the view controller; it reads all five fields
-        // through the getters.
-        GameObject.Find("JALMEVIOLoginButton").GetComponent<GARVONOViewController>().OnPressSignupCallback(base.GetComponent<GARVONOSignupPopup>());
+        // Needs an "JALMEVIOLoginButton" object holding the view controller, or "TapCollision" when the
+        // login button is not in the scene; it reads all five fields through the getters.
+        GameObject viewObj = GameObject.Find("JALMEVIOLoginButton");
+        if (viewObj == null) {
+            viewObj = GameObject.Find("TapCollision");
+        }
+        viewObj.GetComponent<GARVONOViewController>().OnPressSignupCallback(base.GetComponent<GARVONOSignupPopup>());
 	}
 	
 	public void OnCloseButtonClick()

@@ -77,7 +77,7 @@ public class JALMEVIOEveryPlay : MonoBehaviour
 	/// </summary>
 	public void PlayCurrentVideo()
 	{
-        // The wait popup stays up until the response; it is only closed on success.
+        // The wait popup stays up until the response, whether it succeeds or fails.
         string url = WWWTemplete.url + "jalmevio_everyplay/quest_video?quest_id=" + QuestID;
 		DRCommunicationPopUpUtility.Inst.CreateCommunicationWaitPopUp(Localization.Get("Communication_Wait_Title"));
 		StartCoroutine(connectionRequest(url));
@@ -142,6 +142,7 @@ public class JALMEVIOEveryPlay : MonoBehaviour
 		}
 		else
 		{
+			DRCommunicationPopUpUtility.Inst.OnNowPopUpClose();
 			Everyplay.Show();
 		}
 	}

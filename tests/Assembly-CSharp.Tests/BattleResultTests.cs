@@ -249,6 +249,7 @@ public class BattleResultTests
 		everyPlay.PlayCurrentVideo();
 		Game.Frames(1);
 		Assert.Equal("everyplay", Everyplay.Opened[2]);
+		Assert.Empty(Game.Popups("PopUpCommunicationWait"));
 
 		UnityEngine.Object.Destroy(everyPlay.gameObject);
 		Game.Frames(1);

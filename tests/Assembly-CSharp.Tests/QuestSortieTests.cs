@@ -132,8 +132,11 @@ public class QuestSortieTests
 
 		DRPlayerPrefs.SetInt(DRCommonUIUtility.VideoCapturingSettingSaveKey, 1);
 		DRPlayerPrefs.SetInt(DRCommonUIUtility.JALMEVIOEveryPlayEnableRecord, 1);
+		DRPlayerPrefs.SetString(DRCommonUIUtility.LobiSortieRecEnableSaveKey, "True");
 		Start();
 		Assert.True(!menu.RefNormalSortieButtonObj.activeSelf && recButtons.activeSelf);
+		Assert.Equal("Quest_Lobi_Rec01", recSprite.spriteName);
+		Assert.True(JALMEVIOEveryPlay.CanRecord);
 		Assert.Equal(200, noRecSprite.width);
 		Assert.True(recCollider.enabled && !impossibleRec.activeSelf);
 
@@ -247,6 +250,17 @@ public class QuestSortieTests
 		Game.Frames(4);
 		Assert.Equal("BattleScene", DRSceneNameHistory.NowSceneName);
 		Assert.Equal(15, player.Stamina);
+
+		player.ReviewVersion = string.Empty;
+		quest.SortieConditionSet = null;
+		SortieAgain(EQuestType.Main, 15);
+		Game.MessageBox().OnButton1Click();
+		Game.MessageBox().OnButton2Click();
+		Game.Frames(4);
+		Assert.Equal("BattleScene", DRSceneNameHistory.NowSceneName);
+		Assert.Equal(0, player.Stamina);
+		Assert.Single(Host.OpenedUrls);
+		Assert.Equal(string.Empty, player.ReviewVersion);
 	}
 
 	[Fact]

@@ -29,6 +29,12 @@ public class TitleTests
 	private void SignUp(string email, string confirmEmail, string password)
 	{
 		scene.View.OnSignupButtonClick();
+		FillSignUp(email, confirmEmail, password);
+	}
+
+	/// <summary>Fills the open signup popup and sends it.</summary>
+	private void FillSignUp(string email, string confirmEmail, string password)
+	{
 		GARVONOSignupPopup popup = Open<GARVONOSignupPopup>("PopUpJALMEVIOSignup");
 		popup.userNameInput.value = email;
 		popup.emailInput.value = email;
@@ -59,8 +65,11 @@ public class TitleTests
 		Assert.Equal("BootTitleScene", DRSceneNameHistory.NowSceneName);
 	}
 
-	[Fact]
-	public void WrongPasswordShowsErrorAndKeepsOneLoginPopup()
+	/// <summary>
+	/// Builds the title again for a member whose password was changed on the server; the auto-login fails
+	/// into a login popup on TapCollision, the login button being hidden.
+	/// </summary>
+	private GARVONOLoginPopup FailAutoLogin()
 	{
 		SignUp("player@example.com", "player@example.com", "secret123");
 		server.Accounts.Single().Password = "changed456";
@@ -68,8 +77,14 @@ public class TitleTests
 		Game.Frames(1);
 		next.TapCollision.GetComponent<GARVONOViewController>().OnAutoLogin();
 		Game.Frames(3);
+		return GameObject.Find("PopUpJALMEVIOLogin(Clone)").GetComponent<GARVONOLoginPopup>();
+	}
+
+	[Fact]
+	public void WrongPasswordShowsErrorAndKeepsOneLoginPopup()
+	{
+		GARVONOLoginPopup popup = FailAutoLogin();
 		Assert.Equal("The user name or password is wrong.", Game.Message());
-		GARVONOLoginPopup popup = GameObject.Find("PopUpJALMEVIOLogin(Clone)").GetComponent<GARVONOLoginPopup>();
 		popup.userNameInput.value = "player@example.com";
 		popup.passwordInput.value = "secret123";
 		popup.OnLoginButtonClick();
@@ -81,6 +96,16 @@ public class TitleTests
 		popup.OnLoginButtonClick();
 		Game.Frames(3);
 		Assert.Empty(Game.Popups("PopUpJALMEVIOLogin(Clone)"));
+		Assert.Equal("ResourceDownloadScene", DRSceneNameHistory.NowSceneName);
+	}
+
+	[Fact]
+	public void SignUpFromTheLoginPopupWithoutTheLoginButton()
+	{
+		FailAutoLogin().OnSignupButtonClick();
+		FillSignUp("hero@example.com", "hero@example.com", "secret456");
+		Assert.Empty(Game.Popups("PopUpJALMEVIOLogin(Clone)"));
+		Assert.Equal("hero@example.com", server.Accounts.Last().Email);
 		Assert.Equal("ResourceDownloadScene", DRSceneNameHistory.NowSceneName);
 	}
 
