@@ -30,10 +30,11 @@ public class JALMEVIOConnection : MonoBehaviour
 	IEnumerator Connecting(string url, WWWForm form, Action<string> callBackFunc)
 	{
 		var www = new WWW(url, form);
-		// The request object exists before this check, so an offline device still starts it but
-		// gets the callback at once.
+		// The request object exists before this check, so an offline device still starts it, disposes
+		// it and gets the callback at once.
 		if (Application.internetReachability == NetworkReachability.NotReachable)
 		{
+			www.Dispose();
 			callBackFunc("error,internet_not_reacable");
 			yield break;
 		}
@@ -99,8 +100,8 @@ public class JALMEVIOConnection : MonoBehaviour
 			yield break;
 		}
 		
-		// An empty body with no error invokes no callback at all.
-		if (www.text != string.Empty && www.error == null)
+		// An empty body with no error is handed on too, so the caller always gets an answer.
+		if (www.error == null)
 		{
 			callBackFunc(www.text);
 			yield break;

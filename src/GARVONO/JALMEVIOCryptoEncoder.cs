@@ -15,7 +15,7 @@ namespace GARVONO
 	public class JALMEVIOCryptoEncoder
 	{
 		//Common data
-		private string chars = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghigklmnopqrstuvwxyz0123456789";
+		private string chars = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789";
 
 		public WWWForm GetJALMEVIOToken(string lang, string countryId, JALMEVIODataObject UserData)
 		{
@@ -229,7 +229,7 @@ namespace GARVONO
             using (var crytoStream = new CryptoStream(stream,
                     des.CreateDecryptor(),
                     CryptoStreamMode.Read))
-            using (var reader = new StreamReader(crytoStream, Encoding.ASCII))
+            using (var reader = new StreamReader(crytoStream, System.Text.Encoding.Default))
             {
 
                 return reader.ReadToEnd();

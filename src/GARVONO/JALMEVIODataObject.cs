@@ -90,6 +90,7 @@ namespace GARVONO
                 AndroidJavaObject mbxgcm = new AndroidJavaObject("com.jalmevio.furubokkosea.MBXGCM");
                 mbxgcm.Call("GetSceneName",gameObject.name);
                 mbxgcm.Call("GetURLScheme",gameObject.name,"GetURLSchemeCallback");
+                mbxgcm.Dispose();
             }
 
         }

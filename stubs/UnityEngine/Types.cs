@@ -105,6 +105,7 @@ namespace UnityEngine
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
 		public void Call(string methodName, params object[] args) { }
+		public void Dispose() { }
 	}
 
 	public class GUIStyle { }
