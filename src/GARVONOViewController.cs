@@ -42,7 +42,7 @@ public class GARVONOViewController : MonoBehaviour, GARVONOInterface, JALMEVIOCo
 		JALMEVIOLoginPopupSettings = DRPopUpUtility.GetDefaultOriginalPopupSettings();
 		// This delegate is never attached to the settings, so closing the popup does not start a
 		// guest login by itself.
-		DRCommonPopUpUIBase.OnCloseDelegateType sfinpos_sample2 = () => {
+		DRCommonPopUpUIBase.OnCloseDelegateType onCloseDelegate = () => {
 			OnConfirmPlayAsGuestClick();
 		};
 		JALMEVIOLoginPopupSettings.Panel = ConfirmGuestPopupobj.GetComponent< UIPanel >();
@@ -68,7 +68,7 @@ public class GARVONOViewController : MonoBehaviour, GARVONOInterface, JALMEVIOCo
 		
 		//OriginalBoxの設定
 		JALMEVIOLoginPopupSettings = DRPopUpUtility.GetDefaultOriginalPopupSettings();
-		DRCommonPopUpUIBase.OnCloseDelegateType sfinpos_sample2 = () => {
+		DRCommonPopUpUIBase.OnCloseDelegateType onCloseDelegate = () => {
 		};
 		JALMEVIOLoginPopupSettings.Panel = ChooseLanguagesPopupobj.GetComponent< UIPanel >();
 		
@@ -80,18 +80,18 @@ public class GARVONOViewController : MonoBehaviour, GARVONOInterface, JALMEVIOCo
 		DRPopUpUtility.Add( JALMEVIOLoginPopupSettings );
 	}
 	public void OnOpenSetting(){
-		GameObject ChooseLanguagesPopupobj = DRUtility.Instantiate(this.JALMEVIOSetting,this.gameObject.transform);
+		GameObject settingPopupobj = DRUtility.Instantiate(this.JALMEVIOSetting,this.gameObject.transform);
 		
 		//OriginalBoxの設定
 		JALMEVIOLoginPopupSettings = DRPopUpUtility.GetDefaultOriginalPopupSettings();
-		DRCommonPopUpUIBase.OnCloseDelegateType sfinpos_sample2 = () => {
+		DRCommonPopUpUIBase.OnCloseDelegateType onCloseDelegate = () => {
 		};
-		JALMEVIOLoginPopupSettings.Panel = ChooseLanguagesPopupobj.GetComponent< UIPanel >();
+		JALMEVIOLoginPopupSettings.Panel = settingPopupobj.GetComponent< UIPanel >();
 		
 		JALMEVIOLoginPopupSettings.CenterPanel = false;
 		JALMEVIOLoginPopupSettings.Location = new Vector2( 0f, 5f );
 		//OriginalBoxの適用
-		ChooseLanguagesPopupobj.GetComponent< GARVONOSettingPopup >().Settings = JALMEVIOLoginPopupSettings;
+		settingPopupobj.GetComponent< GARVONOSettingPopup >().Settings = JALMEVIOLoginPopupSettings;
 		// OriginalBoxを登録
 		DRPopUpUtility.Add( JALMEVIOLoginPopupSettings );
 	}
@@ -104,7 +104,7 @@ public class GARVONOViewController : MonoBehaviour, GARVONOInterface, JALMEVIOCo
 		JALMEVIOLoginPopupSettings = DRPopUpUtility.GetDefaultOriginalPopupSettings();
 		// This close handler is built but never assigned, so the login itself is started through
 		// OnPressLoginCallback.
-		DRCommonPopUpUIBase.OnCloseDelegateType sfinpos_sample2 = () => {
+		DRCommonPopUpUIBase.OnCloseDelegateType onCloseDelegate = () => {
 			GARVONOSignupPopup jalmevioLogin = loginPopupobj.GetComponent<GARVONOSignupPopup>();
 			string mailaddress = jalmevioLogin.GetUserMailAddress();
 			string password = jalmevioLogin.GetPassword();
@@ -126,7 +126,7 @@ public class GARVONOViewController : MonoBehaviour, GARVONOInterface, JALMEVIOCo
 		
 		//OriginalBoxの設定
 		JALMEVIOLoginPopupSettings = DRPopUpUtility.GetDefaultOriginalPopupSettings();
-		DRCommonPopUpUIBase.OnCloseDelegateType sfinpos_sample2 = () => {
+		DRCommonPopUpUIBase.OnCloseDelegateType onCloseDelegate = () => {
 		};
 		JALMEVIOLoginPopupSettings.Panel = bindingPopupobj.GetComponent< UIPanel >();
 		
@@ -168,7 +168,7 @@ public class GARVONOViewController : MonoBehaviour, GARVONOInterface, JALMEVIOCo
 		
 		//OriginalBoxの設定
 		JALMEVIOLoginPopupSettings = DRPopUpUtility.GetDefaultOriginalPopupSettings();
-		DRCommonPopUpUIBase.OnCloseDelegateType sfinpos_sample2 = () => {
+		DRCommonPopUpUIBase.OnCloseDelegateType onCloseDelegate = () => {
 
 		};
 		JALMEVIOLoginPopupSettings.Panel = signupPopupobj.GetComponent< UIPanel >();
@@ -182,24 +182,24 @@ public class GARVONOViewController : MonoBehaviour, GARVONOInterface, JALMEVIOCo
 	}
 	
 	// About from Login Button
-	public void OnPressLoginCallback(GARVONOLoginPopup BootTitleModelChangePopUp){
+	public void OnPressLoginCallback(GARVONOLoginPopup loginPopup){
 		
-		string mailAddr = BootTitleModelChangePopUp.GetUserMailAddress();
-		string password = BootTitleModelChangePopUp.GetPassword ();
+		string mailAddr = loginPopup.GetUserMailAddress();
+		string password = loginPopup.GetPassword ();
 		DRCommunicationPopUpUtility.Inst.CreateCommunicationWaitPopUp("Waiting for conecting...");
 		this.sdk.Lang = JALMEVIOFullBokkoUtils.GetLang();
 		this.sdk.Login (mailAddr, password);
 	}
 	
 	// Press from singup button
-	public void OnPressSignupCallback(GARVONOSignupPopup BootTitleModelSignupPopUp){
+	public void OnPressSignupCallback(GARVONOSignupPopup signupPopup){
 		// Only the email, password and their confirmations are sent; username is read but not
 		// passed to Signup.
-		string username = BootTitleModelSignupPopUp.GetUserMailAddress();
-		string password = BootTitleModelSignupPopUp.GetPassword ();
-		string password_confirmation = BootTitleModelSignupPopUp.GetConfirmPassword ();
-		string email = BootTitleModelSignupPopUp.GetEmail ();
-		string email_confirmation = BootTitleModelSignupPopUp.GetConfirmEmail();
+		string username = signupPopup.GetUserMailAddress();
+		string password = signupPopup.GetPassword ();
+		string password_confirmation = signupPopup.GetConfirmPassword ();
+		string email = signupPopup.GetEmail ();
+		string email_confirmation = signupPopup.GetConfirmEmail();
 		DRCommunicationPopUpUtility.Inst.CreateCommunicationWaitPopUp("Waiting for conecting...");
 		this.sdk.Lang = JALMEVIOFullBokkoUtils.GetLang();
 		this.sdk.Signup (email, email_confirmation, password, password_confirmation);
@@ -265,7 +265,6 @@ public class GARVONOViewController : MonoBehaviour, GARVONOInterface, JALMEVIOCo
 				tapStart.JALMEVIOTapScreen();
 			}
 		}else if(result.Error == "sdk-error"){
-			var json = Json.Deserialize(result.Message);
 			DRCommunicationPopUpUtility.Inst.OnNowPopUpClose();
 			DRCommunicationPopUpUtility.Inst.CreateCommonErrorPopUp(result.Message);
 		}else if(result.Error == "network-error"){
