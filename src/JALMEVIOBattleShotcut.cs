@@ -25,7 +25,7 @@ public class JALMEVIOBattleShotcut : MonoBehaviour
 	public string spQuestIDStr = "300001";
 	public string tempNextScene = string.Empty;
 
-	private DRPopUpOriginalBox.Settings JALMEVIOLoginPopupSettings;
+	private DRPopUpOriginalBox.Settings BattleResultPopupSettings;
 	
 	public static string TempScene = string.Empty;
 	public void OnChangeScene()
@@ -39,12 +39,12 @@ public class JALMEVIOBattleShotcut : MonoBehaviour
 	public void OpenBattleResultPopup()
 	{
 		GameObject BattleResultPopupObject = DRUtility.Instantiate(BattleResultPopup, this.gameObject.transform);
-		JALMEVIOLoginPopupSettings = DRPopUpUtility.GetDefaultOriginalPopupSettings();
-		JALMEVIOLoginPopupSettings.Panel = BattleResultPopupObject.GetComponent<UIPanel>();
-		JALMEVIOLoginPopupSettings.CenterPanel = false;
-		JALMEVIOLoginPopupSettings.Location = new Vector2(0, 5);
-		BattleResultPopupObject.GetComponent<JALMEVIOBattleResultPopup>().Settings = JALMEVIOLoginPopupSettings;
-		DRPopUpUtility.Add(JALMEVIOLoginPopupSettings);
+		BattleResultPopupSettings = DRPopUpUtility.GetDefaultOriginalPopupSettings();
+		BattleResultPopupSettings.Panel = BattleResultPopupObject.GetComponent<UIPanel>();
+		BattleResultPopupSettings.CenterPanel = false;
+		BattleResultPopupSettings.Location = new Vector2(0, 5);
+		BattleResultPopupObject.GetComponent<JALMEVIOBattleResultPopup>().Settings = BattleResultPopupSettings;
+		DRPopUpUtility.Add(BattleResultPopupSettings);
 	}
 
 	/// <summary>
@@ -62,16 +62,16 @@ public class JALMEVIOBattleShotcut : MonoBehaviour
 
 
 		GameObject BattleResultPopupObject = DRUtility.Instantiate(BattleResultPopup, this.gameObject.transform);
-		JALMEVIOLoginPopupSettings = DRPopUpUtility.GetDefaultOriginalPopupSettings();
-		JALMEVIOLoginPopupSettings.Panel = BattleResultPopupObject.GetComponent<UIPanel>();
-		JALMEVIOLoginPopupSettings.CenterPanel = false;
-		JALMEVIOLoginPopupSettings.Location = new Vector2(0, 5);
-		BattleResultPopupObject.GetComponent<JALMEVIOBattleResultPopup>().Settings = JALMEVIOLoginPopupSettings;
+		BattleResultPopupSettings = DRPopUpUtility.GetDefaultOriginalPopupSettings();
+		BattleResultPopupSettings.Panel = BattleResultPopupObject.GetComponent<UIPanel>();
+		BattleResultPopupSettings.CenterPanel = false;
+		BattleResultPopupSettings.Location = new Vector2(0, 5);
+		BattleResultPopupObject.GetComponent<JALMEVIOBattleResultPopup>().Settings = BattleResultPopupSettings;
 
 		BattleResultPopupObject.GetComponent<JALMEVIOBattleResultPopup>().RepeatQuestDelegate = RepeatMainQuestCallback;
 		BattleResultPopupObject.GetComponent<JALMEVIOBattleResultPopup>().NextQuestDelegate = NextMainQuestCallback;
 		BattleResultPopupObject.GetComponent<JALMEVIOBattleResultPopup>().BackToMainQuestDelegate = BackToMainCallback;
-		DRPopUpUtility.Add(JALMEVIOLoginPopupSettings);
+		DRPopUpUtility.Add(BattleResultPopupSettings);
 	}
 	
 	/// <summary>
@@ -86,17 +86,17 @@ public class JALMEVIOBattleShotcut : MonoBehaviour
 			return;
 		}
 		GameObject BattleResultPopupObject = DRUtility.Instantiate(BattleResultPopup, this.gameObject.transform);
-		JALMEVIOLoginPopupSettings = DRPopUpUtility.GetDefaultOriginalPopupSettings();
-		JALMEVIOLoginPopupSettings.Panel = BattleResultPopupObject.GetComponent<UIPanel>();
-		JALMEVIOLoginPopupSettings.CenterPanel = false;
-		JALMEVIOLoginPopupSettings.Location = new Vector2(0, 5);
-		BattleResultPopupObject.GetComponent<JALMEVIOBattleResultPopup>().Settings = JALMEVIOLoginPopupSettings;
+		BattleResultPopupSettings = DRPopUpUtility.GetDefaultOriginalPopupSettings();
+		BattleResultPopupSettings.Panel = BattleResultPopupObject.GetComponent<UIPanel>();
+		BattleResultPopupSettings.CenterPanel = false;
+		BattleResultPopupSettings.Location = new Vector2(0, 5);
+		BattleResultPopupObject.GetComponent<JALMEVIOBattleResultPopup>().Settings = BattleResultPopupSettings;
 		
 		// The special-quest popup shares the back action with the main-quest popup.
 		BattleResultPopupObject.GetComponent<JALMEVIOBattleResultPopup>().BackToMainQuestDelegate = BackToMainCallback;
 		BattleResultPopupObject.GetComponent<JALMEVIOBattleResultPopup>().NextQuestDelegate = NextSPQuestCallback;
 		BattleResultPopupObject.GetComponent<JALMEVIOBattleResultPopup>().RepeatQuestDelegate = RepeatSPQuestCallback;
-		DRPopUpUtility.Add(JALMEVIOLoginPopupSettings);
+		DRPopUpUtility.Add(BattleResultPopupSettings);
 	}
 	
 	/// <summary>
@@ -450,11 +450,11 @@ public class JALMEVIOBattleShotcut : MonoBehaviour
 		// groupID is parsed but never used in the search.
 		long groupID = long.Parse(spQuestIDparams.Substring(0, 4));
 		long subQuestId = long.Parse(spQuestIDparams);
-		List<DRData.DRDataQuestGroup> categorys = DRData.DRDataManager.Instance.QuestManager.GetActiveSpecialQuestGroupList();
+		List<DRData.DRDataQuestGroup> groups = DRData.DRDataManager.Instance.QuestManager.GetActiveSpecialQuestGroupList();
 		
-		foreach (DRData.DRDataQuestGroup serial in categorys)
+		foreach (DRData.DRDataQuestGroup group in groups)
 		{
-			foreach (DRData.DRDataQuest subQuest in serial.QuestList)
+			foreach (DRData.DRDataQuest subQuest in group.QuestList)
 			{
 				if (subQuest.ID == subQuestId)
 				{
