@@ -125,8 +125,8 @@ public class JALMEVIOBattleResultPopup : DRPopUpWindowBase
 		// once.
 		if (DRPlayerPrefs.HasKey("jalmevio_ignoreUpload"))
 		{
-			JALMEVIOEveryPlay MBXEPSDK = GameObject.Find("GARVONO").GetComponent<JALMEVIOEveryPlay>() as JALMEVIOEveryPlay;
-			MBXEPSDK.ShareVideo();
+			JALMEVIOEveryPlay everyPlay = GameObject.Find("GARVONO").GetComponent<JALMEVIOEveryPlay>();
+			everyPlay.ShareVideo();
 			return;
 		}
 		else 

@@ -12,9 +12,9 @@ public class JALMEVIOTitleSceneManager : MonoBehaviour {
 	public GameObject LoginAsGuest;
 	public GameObject BindingAccButton;
 	void Start () {
-		JALMEVIOCoreSDK garvoNo = GameObject.Find ("GARVONO").GetComponent<JALMEVIOCoreSDK>();
+		JALMEVIOCoreSDK sdk = GameObject.Find ("GARVONO").GetComponent<JALMEVIOCoreSDK>();
 		// The bind-account button is shown only for guest accounts.
-		if(garvoNo.CurrentStatus == GARVONOStatus.GuestAccount){
+		if(sdk.CurrentStatus == GARVONOStatus.GuestAccount){
 			this.BindingAccButton.SetActive(true);
 		}else{
 			this.BindingAccButton.SetActive(false);
@@ -22,7 +22,7 @@ public class JALMEVIOTitleSceneManager : MonoBehaviour {
 		
 		// While logged out the tap-to-start input is hidden and only the login choices are shown;
 		// any other status does the reverse.
-		if(garvoNo.CurrentStatus == GARVONOStatus.Logout){
+		if(sdk.CurrentStatus == GARVONOStatus.Logout){
 			this.TapStartTouchable.SetActive(false);
 			this.TapStartUI.SetActive(false);
 			

@@ -12,19 +12,19 @@ public class JALMEVIOTradeDepot : MonoBehaviour {
 		case 1 :
 			// The value is reset before the tab opens, so it applies to one transition only.
 			JALMEVIODepotTapType = 0;
-			GameObject obj1 = this.transform.FindChild("Buttons/HeroButton").gameObject;
-			this.transform.FindChild("Buttons").GetComponent<DRGachaTopExchangeTabButtonMessageReceiver>()._OnClickExchangeTabHeroButton(obj1);
+			GameObject heroButton = this.transform.FindChild("Buttons/HeroButton").gameObject;
+			this.transform.FindChild("Buttons").GetComponent<DRGachaTopExchangeTabButtonMessageReceiver>()._OnClickExchangeTabHeroButton(heroButton);
 			break;
 		case 2 :
 			JALMEVIODepotTapType = 0;
-			GameObject obj2 = this.transform.FindChild("Buttons/MaterialButton").gameObject;
-			this.transform.FindChild("Buttons").GetComponent<DRGachaTopExchangeTabButtonMessageReceiver>()._OnClickExchangeTabMaterialButton(obj2);
+			GameObject materialButton = this.transform.FindChild("Buttons/MaterialButton").gameObject;
+			this.transform.FindChild("Buttons").GetComponent<DRGachaTopExchangeTabButtonMessageReceiver>()._OnClickExchangeTabMaterialButton(materialButton);
 			break;
 		case 3 :
 			JALMEVIODepotTapType = 0;
-			GameObject obj3 = this.transform.FindChild("Buttons/TicketButton").gameObject;
+			GameObject ticketButton = this.transform.FindChild("Buttons/TicketButton").gameObject;
 			
-			this.transform.FindChild("Buttons").GetComponent<DRGachaTopExchangeTabButtonMessageReceiver>()._OnClickExchangeTabTicketButton(obj3);
+			this.transform.FindChild("Buttons").GetComponent<DRGachaTopExchangeTabButtonMessageReceiver>()._OnClickExchangeTabTicketButton(ticketButton);
 			break;
 		default :
 			break;

@@ -52,35 +52,35 @@ public class MBXOTKShopPopup : DRPopUpWindowBase
         // the callback gets only an "error" key.
         if (message.Contains("error"))
         {
-            Dictionary<string, object> dictionary = new Dictionary<string, object>();
-            dictionary.Add("error", string.Empty);
+            Dictionary<string, object> error = new Dictionary<string, object>();
+            error.Add("error", string.Empty);
             // The error paths call RequestOTKCallback without a null check, so a caller must set
             // it before the request is sent.
-            this.RequestOTKCallback(dictionary);
+            this.RequestOTKCallback(error);
             this.OnCloseButtonClick();
             return;
         }
-        Dictionary<string, object> dictionary2 = GARVONO.Json.Deserialize(message) as Dictionary<string, object>;
-        if (dictionary2 == null)
+        Dictionary<string, object> json = GARVONO.Json.Deserialize(message) as Dictionary<string, object>;
+        if (json == null)
         {
-            Dictionary<string, object> dictionary3 = new Dictionary<string, object>();
-            dictionary3.Add("error", string.Empty);
-            this.RequestOTKCallback(dictionary3);
+            Dictionary<string, object> error = new Dictionary<string, object>();
+            error.Add("error", string.Empty);
+            this.RequestOTKCallback(error);
             this.OnCloseButtonClick();
             return;
         }
-        if (dictionary2.ContainsKey("error"))
+        if (json.ContainsKey("error"))
         {
-            Dictionary<string, object> dictionary4 = new Dictionary<string, object>();
-            dictionary4.Add("error", string.Empty);
-            this.RequestOTKCallback(dictionary4);
+            Dictionary<string, object> error = new Dictionary<string, object>();
+            error.Add("error", string.Empty);
+            this.RequestOTKCallback(error);
             this.OnCloseButtonClick();
 			return;
         }
 
         // データ通信成功
-        Dictionary<string, object> dictionary5 = dictionary2["data"] as Dictionary<string, object>;
-		string otk = dictionary5["ota"].ToString();
+        Dictionary<string, object> data = json["data"] as Dictionary<string, object>;
+		string otk = data["ota"].ToString();
 		
 		string url = JALMEVIODataObject.AIS_URL + "?";
 		url += "&otk="+otk;
