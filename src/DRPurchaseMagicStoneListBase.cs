@@ -142,22 +142,22 @@ public class DRPurchaseMagicStoneListBase : MonoBehaviour
         RefScrollListData.RefreshList(DRScrollListData.ListType.Vertical, ShopProductList.Count, OnMagicStoneElementVisible, true);
 
         /* 特商法データ */
-        float temp = TempPosY + 180f;
+        float termsPosY = TempPosY + 180f;
         if (RefPurchaseTermsDataObj != null)
         {
             if (RefSlideFadeUIData != null)
             {
                 //トゥイーンアニメーションをする前の座標をセットする
-                Vector3 tweenBeforePos = new Vector3(800f, temp, 0);
+                Vector3 tweenBeforePos = new Vector3(800f, termsPosY, 0);
                 RefPurchaseTermsDataObj.transform.localPosition = tweenBeforePos;
 
-                Vector3 vecCur = new Vector3(0, temp, 0);
+                Vector3 vecCur = new Vector3(0, termsPosY, 0);
                 //ゲームオブジェクトにトゥイーンアニメーションを移動されるアニメーションとして登録する
-                RefSlideFadeUIData.AddMoveUI(RefPurchaseTermsDataObj, false, tweenBeforePos, vecCur, temp);
+                RefSlideFadeUIData.AddMoveUI(RefPurchaseTermsDataObj, false, tweenBeforePos, vecCur, termsPosY);
             }
             else
             {
-                RefPurchaseTermsDataObj.transform.localPosition = new Vector3(0f, temp, 0);
+                RefPurchaseTermsDataObj.transform.localPosition = new Vector3(0f, termsPosY, 0);
             }
         }
         //追加要素の高さが違ったらTweenの再生先を修正する

@@ -49,9 +49,9 @@ public class DRPurchaseReturnStoneData : MonoBehaviour{
         // Two-button confirmation: Button1 confirms, Button2 cancels, and the back key counts as
         // Button2, so it never confirms a purchase.
         DRCommonPopUpMessageBox.Settings popUpSettings = DRPopUpUtility.GetDefaultPopupMessageBoxSettings();
-        string eachNameSpaceMessage = string.Format(Localization.Get("ReturnStoneShop_Purchase_Message"), ShopProductData.Cost.ToString(), ShopProductData.Item.Amount.ToString(), ShopProductData.Item.Name);
+        string message = string.Format(Localization.Get("ReturnStoneShop_Purchase_Message"), ShopProductData.Cost.ToString(), ShopProductData.Item.Amount.ToString(), ShopProductData.Item.Name);
         popUpSettings.NumberOfButtons = DRCommonPopUpUIBase.EButtonNumber.Two;
-        popUpSettings.Message = eachNameSpaceMessage;        //ポップアップに表示するメッセージ
+        popUpSettings.Message = message;        //ポップアップに表示するメッセージ
         popUpSettings.Button1Text = Localization.Get("MagicStoneShop_PopUpMagicStone_Btn_Yes");           //ポップアップのButton1に表示するテキスト
         popUpSettings.Button1Style = DRCommonPopUpFrameBase.EButtonStyle.Green;
         popUpSettings.Button2Text = Localization.Get("MagicStoneShop_PopUpMagicStone_Btn_No");           //ポップアップのButton2に表示するテキスト

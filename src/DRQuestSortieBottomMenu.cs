@@ -128,11 +128,11 @@ public class DRQuestSortieBottomMenu : MonoBehaviour
         IsRecButtonEnable = DRPlayerPrefs.HasKey(DRCommonUIUtility.LobiSortieRecEnableSaveKey) ? bool.Parse(DRPlayerPrefs.GetString(DRCommonUIUtility.LobiSortieRecEnableSaveKey)) : false;
 
         // 録画ボタンが設定で有効にされているかのチェック
-        var videoCaptureJalmevioLoadFlag = DRPlayerPrefs.HasKey(DRCommonUIUtility.VideoCapturingSettingSaveKey)
+        var videoCapturingSettingFlag = DRPlayerPrefs.HasKey(DRCommonUIUtility.VideoCapturingSettingSaveKey)
                                    && DRPlayerPrefs.GetInt(DRCommonUIUtility.VideoCapturingSettingSaveKey) == 1;
 
         // 録画ボタンが有効なら
-        if (videoCaptureJalmevioLoadFlag == true)
+        if (videoCapturingSettingFlag == true)
         {
             // 通常出撃ボタンの無効化
             RefNormalSortieButtonObj.SetActive(false);
@@ -230,7 +230,7 @@ public class DRQuestSortieBottomMenu : MonoBehaviour
         // CanRecord is set on every path below, so it never keeps a value from a previous scene.
         // It is true only when the setting is 1, the record flag is 1, and the quest allows
         // recording.
-        if (videoCaptureJalmevioLoadFlag == true)
+        if (videoCapturingSettingFlag == true)
         {
             if (DRPlayerPrefs.HasKey(DRCommonUIUtility.JALMEVIOEveryPlayEnableRecord) == true
                 && DRPlayerPrefs.GetInt(DRCommonUIUtility.JALMEVIOEveryPlayEnableRecord) == 1)
@@ -350,10 +350,10 @@ public class DRQuestSortieBottomMenu : MonoBehaviour
             {
                 // The helper unit is added to the party's own units, so the condition is checked
                 // against the full lineup that will sortie.
-                List<DRData.DRDataPlayerUnitInstance> songUnitList = new List<DRData.DRDataPlayerUnitInstance>(DRTemporaryGameData.SelectPartyUnitData.FocusPartyData.PlayerUnitList);
-                songUnitList.Add(DRTemporaryGameData.DRHelperSelectData.SelectPlayerUnitData);
+                List<DRData.DRDataPlayerUnitInstance> sortieUnitList = new List<DRData.DRDataPlayerUnitInstance>(DRTemporaryGameData.SelectPartyUnitData.FocusPartyData.PlayerUnitList);
+                sortieUnitList.Add(DRTemporaryGameData.DRHelperSelectData.SelectPlayerUnitData);
 
-                if (!DRTemporaryGameData.DRQuestSelectData.SelectQuestData.SortieConditionSet.IsMetCondition(songUnitList))
+                if (!DRTemporaryGameData.DRQuestSelectData.SelectQuestData.SortieConditionSet.IsMetCondition(sortieUnitList))
                 {
                     // 編成を見直してポップアップ
                     DRPopUpUtility.CreateAlertPopup(string.Empty
@@ -361,7 +361,7 @@ public class DRQuestSortieBottomMenu : MonoBehaviour
                                                   , Localization.Get("Common_Close")
                                                   , DRCommonPopUpFrameBase.EButtonStyle.Blue
                                                   , DRCommonPopUpUIBase.EPriorityLevel.Game
-                                                  , (DRCommonPopUpUIBase.OnCloseDelegateType)null
+                                                  , null
                                                   );
 
                     return;
@@ -508,28 +508,28 @@ public class DRQuestSortieBottomMenu : MonoBehaviour
             StaminaConsumption();
         }
         // Needs a scene object named "GARVONO" that has this component. Otherwise this line throws.
-        JALMEVIOBattleShotcut battleShortcutSdk = GameObject.Find("GARVONO").GetComponent<JALMEVIOBattleShotcut>();
+        JALMEVIOBattleShotcut battleShortcut = GameObject.Find("GARVONO").GetComponent<JALMEVIOBattleShotcut>();
 
         switch (DRQuestSelectData.SelectQuestData.QuestGroup.Type)
         {
             // Main quests keep their category, special quests keep only the quest, and every other
             // type clears all three fields so no earlier quest is left behind.
             case EQuestType.Main:
-                battleShortcutSdk.mainQuestCatagory = DRQuestSelectData.SelectQuestCategoryData;
-                battleShortcutSdk.mainQuestData = DRQuestSelectData.SelectQuestData;
-                battleShortcutSdk.spQuestData = null;
+                battleShortcut.mainQuestCatagory = DRQuestSelectData.SelectQuestCategoryData;
+                battleShortcut.mainQuestData = DRQuestSelectData.SelectQuestData;
+                battleShortcut.spQuestData = null;
                 break;
 
             case EQuestType.Special:
-                battleShortcutSdk.mainQuestCatagory = null;
-                battleShortcutSdk.mainQuestData = null;
-                battleShortcutSdk.spQuestData = DRQuestSelectData.SelectQuestData;
+                battleShortcut.mainQuestCatagory = null;
+                battleShortcut.mainQuestData = null;
+                battleShortcut.spQuestData = DRQuestSelectData.SelectQuestData;
                 break;
 
             default:
-                battleShortcutSdk.mainQuestData = null;
-                battleShortcutSdk.mainQuestCatagory = null;
-                battleShortcutSdk.spQuestData = null;
+                battleShortcut.mainQuestData = null;
+                battleShortcut.mainQuestCatagory = null;
+                battleShortcut.spQuestData = null;
                 break;
         }
 

@@ -22,8 +22,8 @@ public class JALMEVIOMessageBoxHelper : MonoBehaviour {
                 // The error popup is recognised by its description text, so changing that label
                 // wording stops stamina recovery from opening.
                 if (text.Contains("22330")) {
-                    DRStaminaRecoveryPopUpButton component = base.GetComponent<DRStaminaRecoveryPopUpButton>();
-                    component.OnStaminaRecoverysWindowButtonClick();
+                    DRStaminaRecoveryPopUpButton staminaRecoveryButton = base.GetComponent<DRStaminaRecoveryPopUpButton>();
+                    staminaRecoveryButton.OnStaminaRecoverysWindowButtonClick();
                 }
             }
         }
