@@ -317,8 +317,7 @@ public class DRBootPurchaseMagicStoneButton : MonoBehaviour
             {
                 // An icon number of 0 means none was set, and the path falls back to number 3,
                 // giving "tex_item_0003.bin".
-                int temp = 3;
-                ImagePathBuilder.Append(temp.ToString("D4"));
+                ImagePathBuilder.Append(3.ToString("D4"));
             }
 
             ImagePathBuilder.Append(".bin");

@@ -162,7 +162,7 @@ namespace GARVONO
 			RandomNumberGenerator ran = RandomNumberGenerator.Create();
 			string resultString = string.Empty;
 
-			int randomLength = Mathf.FloorToInt(NextRandom(ran, minLength, maxLength));
+			int randomLength = NextRandom(ran, minLength, maxLength);
 
 			if (randomLength > 20)
 			{
