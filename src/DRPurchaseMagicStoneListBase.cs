@@ -118,13 +118,13 @@ public class DRPurchaseMagicStoneListBase : MonoBehaviour
                 //トゥイーンの移動先座標
                 Transform TempTransform = RefPurchaseMagicStoneList[i].RefTweenParentTransform;
                 // Each row slides in from x 800 to x 0 and keeps its own y position.
-                Vector3 VecAfter = new Vector3(800f, TempTransform.localPosition.y, 0f);
-                Vector3 VecBefore = new Vector3(0f, TempTransform.localPosition.y, 0f);
+                Vector3 VecFrom = new Vector3(800f, TempTransform.localPosition.y, 0f);
+                Vector3 VecTo = new Vector3(0f, TempTransform.localPosition.y, 0f);
 
                 //ゲームオブジェクトにトゥイーンアニメーションを移動されるアニメーションとして登録する
                 if (RefSlideFadeUIData != null)
                 {
-                    RefSlideFadeUIData.AddMoveUI(RefPurchaseMagicStoneList[i].RefTweenParentTransform.gameObject, false, VecAfter, VecBefore, RefPurchaseMagicStoneList[i].gameObject, "OnFinishSlideInMove", TempPosY);
+                    RefSlideFadeUIData.AddMoveUI(RefPurchaseMagicStoneList[i].RefTweenParentTransform.gameObject, false, VecFrom, VecTo, RefPurchaseMagicStoneList[i].gameObject, "OnFinishSlideInMove", TempPosY);
                 }
 
                 // Each shown row moves the offset down by one row height, so the terms block below

@@ -92,7 +92,7 @@ public class DRQuestSortieBottomMenu : MonoBehaviour
     // 録りしない通常出撃での横幅（攻略情報ボタンあり）
     private int RecSortieButtonWithHintsAndTipsWidth = 200;
     // 録りしない通常出撃での攻略情報ボタンの横幅
-    private int RefSortieHintsAndTipsButtonWidth = 200;
+    private int RecSortieHintsAndTipsButtonWidth = 200;
 
     // 通常出撃ボタンのローカル座標（攻略情報ボタンなし）
     private Vector3 NormalSortieButtonWithoutHintsAndTipsPosition = new Vector3(0f, -307f, 0f);
@@ -172,11 +172,11 @@ public class DRQuestSortieBottomMenu : MonoBehaviour
                 RefNoVideoCapturingSortieButtonCollider.size = new Vector2(RecSortieButtonWithHintsAndTipsWidth, RefNoVideoCapturingSortieButtonCollider.size.y);
 
                 // 攻略情報ボタンの横幅
-                RefHintsAndTipsButtonSprite.width = RefSortieHintsAndTipsButtonWidth;
+                RefHintsAndTipsButtonSprite.width = RecSortieHintsAndTipsButtonWidth;
                 // 攻略情報ボタンの座標
                 RefHintsAndTipsButtonObj.transform.localPosition = RecSortieHintsAndTipsButtonPosition;
                 // 攻略情報ボタンのColliderのサイズ
-                RefHintsAndTipsButtonCollider.size = new Vector2(RefSortieHintsAndTipsButtonWidth, RefHintsAndTipsButtonCollider.size.y);
+                RefHintsAndTipsButtonCollider.size = new Vector2(RecSortieHintsAndTipsButtonWidth, RefHintsAndTipsButtonCollider.size.y);
             }
             else
             {

@@ -70,10 +70,10 @@ namespace GARVONO
             if ( pushSceneName == "BootTitleScene" )
             {
                 JALMEVIONotificationScript.PushSceneName = pushSceneName;
-                GameObject tempObj= GameObject.Find ("BootTitleSceneRoot/D01 - X2000 - 2DCommonUI/2DUI/01_Default/TapCollision");
-                if ( tempObj!=null)
+                GameObject tapObj= GameObject.Find ("BootTitleSceneRoot/D01 - X2000 - 2DCommonUI/2DUI/01_Default/TapCollision");
+                if ( tapObj!=null)
                 {
-                    tempObj.GetComponent<DRBootTitleStartTap>().TapScreen();
+                    tapObj.GetComponent<DRBootTitleStartTap>().TapScreen();
                 }
             }
             else if( !( pushSceneName == "ResourceDownloadScene" || pushSceneName == "BattleScene" ) )

@@ -62,43 +62,43 @@ namespace GARVONO
 
         private void DestroyOtherObject()
         {
-            GameObject bmgObj = GameObject.Find("__BgmObject");
-            if(bmgObj!=null)
+            GameObject otherObj = GameObject.Find("__BgmObject");
+            if(otherObj!=null)
             {
-                GameObject.Destroy(bmgObj);
+                GameObject.Destroy(otherObj);
             }
-            bmgObj = GameObject.Find("__SeObject");
-            if(bmgObj!=null)
+            otherObj = GameObject.Find("__SeObject");
+            if(otherObj!=null)
             {
-                GameObject.Destroy(bmgObj);
-            }
-
-            bmgObj = GameObject.Find("AppDriverObject");
-            if(bmgObj!=null)
-            {
-                GameObject.Destroy(bmgObj);
-            }
-            bmgObj = GameObject.Find("ButtonManager");
-            if(bmgObj!=null)
-            {
-                GameObject.Destroy(bmgObj);
-            }
-            bmgObj = GameObject.Find("PaymentObject");
-            if(bmgObj!=null)
-            {
-                GameObject.Destroy(bmgObj);
+                GameObject.Destroy(otherObj);
             }
 
-            bmgObj = GameObject.Find("SystemLog");
-            if(bmgObj!=null)
+            otherObj = GameObject.Find("AppDriverObject");
+            if(otherObj!=null)
             {
-                GameObject.Destroy(bmgObj);
+                GameObject.Destroy(otherObj);
+            }
+            otherObj = GameObject.Find("ButtonManager");
+            if(otherObj!=null)
+            {
+                GameObject.Destroy(otherObj);
+            }
+            otherObj = GameObject.Find("PaymentObject");
+            if(otherObj!=null)
+            {
+                GameObject.Destroy(otherObj);
             }
 
-            bmgObj = GameObject.Find("GAv4");
-            if(bmgObj!=null)
+            otherObj = GameObject.Find("SystemLog");
+            if(otherObj!=null)
             {
-                GameObject.Destroy(bmgObj);
+                GameObject.Destroy(otherObj);
+            }
+
+            otherObj = GameObject.Find("GAv4");
+            if(otherObj!=null)
+            {
+                GameObject.Destroy(otherObj);
             }
 
         }
